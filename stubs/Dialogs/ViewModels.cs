@@ -1,4 +1,4 @@
-// Stands in for SystemDesk's WPF dialog assemblies: the dialogs of the two model elements, their window and its user.
+// Stands in for SystemDesk's WPF dialog assemblies: the dialogs of the two model elements and of other elements, their window and its user.
 using System;
 using System.ComponentModel.Composition;
 using torneTec.SystemDesk.DialogFoundationWPF.ViewModelBase;
@@ -32,6 +32,26 @@ namespace torneTec.SystemDesk.Dialogs
         public override bool HasElementToBeCloned
         {
             get { return true; }
+        }
+    }
+
+    public class Signal : IBaseElement
+    {
+    }
+
+    public class Port : IBaseElement
+    {
+    }
+
+    // The dialog of elements that are no value objects.
+    [Export(typeof(IBaseViewModel))]
+    [ExportMetadata("EntityType", typeof(Signal), IsMultiple = true)]
+    [ExportMetadata("EntityType", typeof(Port), IsMultiple = true)]
+    public class ElementViewModel : ViewModel
+    {
+        public override bool HasElementToBeCloned
+        {
+            get { return false; }
         }
     }
 

@@ -76,7 +76,19 @@ namespace torneTec.SystemDesk.Components.DialogManager.Internal
                 {
                     return -1;
                 }
-                return 1;
+                // otherwise the type with more base types first, so that unrelated types keep the order consistent
+                return CountBaseTypes(other.EntityType).CompareTo(CountBaseTypes(this.EntityType));
+            }
+
+            // A derived type has all base types and interfaces of its base, and its base besides.
+            private static int CountBaseTypes(Type entityType)
+            {
+                var count = entityType.GetInterfaces().Length;
+                for (var baseType = entityType.BaseType; !(baseType is null); baseType = baseType.BaseType)
+                {
+                    count++;
+                }
+                return count;
             }
         }
 
