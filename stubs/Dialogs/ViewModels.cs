@@ -43,7 +43,7 @@ namespace torneTec.SystemDesk.Dialogs
     {
     }
 
-    // The dialog of elements that are no value objects.
+    // The dialog of elements that are no value objects, declared between the other two so that loading sorts unrelated types.
     [Export(typeof(IBaseViewModel))]
     [ExportMetadata("EntityType", typeof(Signal), IsMultiple = true)]
     [ExportMetadata("EntityType", typeof(Port), IsMultiple = true)]
