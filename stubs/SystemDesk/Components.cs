@@ -61,16 +61,12 @@ namespace torneTec.SystemDesk.Components.Pool
         IEnumerable<T> CopyElementsToDialog<T>(IEnumerable<T> elements);
     }
 
-    public interface IPoolEntities
-    {
-    }
-
     public interface IPoolGetObject
     {
         IEnumerable QueryElements<T>(bool includeDerivedTypes);
     }
 
-    public class ElementPool : IPoolDialogHelper, IPoolEntities, IPoolGetObject
+    public class ElementPool : IPoolDialogHelper, IPoolGetObject
     {
         private readonly List<IBaseElement> elements = new List<IBaseElement>();
 

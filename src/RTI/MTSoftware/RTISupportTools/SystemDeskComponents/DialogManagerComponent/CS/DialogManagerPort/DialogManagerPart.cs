@@ -258,12 +258,11 @@ namespace torneTec.SystemDesk.Components.DialogManager.Internal
         public IEnumerable<TInterface> QueryElements<TInterface>() 
             where TInterface : class, IBaseElement, IEntityId
         {
-            IPoolEntities pool = (IPoolEntities)DialogManagerComponent.PoolPort.GetInstance().Pool;
+            var pool = DialogManagerComponent.PoolPort.GetInstance().Pool;
 
-            var tempPool = DialogManagerComponent.PoolPort.GetInstance().Pool;
             if (pool != null)
             {
-                return tempPool.MergeElementsFromDialogIntoList<TInterface>((IEnumerable<TInterface>)((IPoolGetObject)pool).QueryElements<TInterface>(true));
+                return pool.MergeElementsFromDialogIntoList<TInterface>((IEnumerable<TInterface>)((IPoolGetObject)pool).QueryElements<TInterface>(true));
             }
 
             return null;
