@@ -301,14 +301,14 @@ namespace torneTec.SystemDesk.Components.DialogManager.Internal
 
         private void GetMessagesFromValidationResult(IList<RawMessage> rawMessages, IList<ValidationMessage> validationMessages)
         {
-            foreach (RawMessage rRawMessage in rawMessages)
+            foreach (RawMessage rawMessage in rawMessages)
             {
-                if (rRawMessage.ModuleName != "ValidationManager")
+                if (rawMessage.ModuleName != "ValidationManager")
                 {
-                    validationMessages.Add(new ValidationMessage(rRawMessage));
+                    validationMessages.Add(new ValidationMessage(rawMessage));
                 }
 
-                if (rRawMessage.ChildMessages is IList<RawMessage> messages)
+                if (rawMessage.ChildMessages is IList<RawMessage> messages)
                 {
                     this.GetMessagesFromValidationResult(messages, validationMessages);
                 }
